@@ -604,7 +604,7 @@ public class GlobalObject : MonoBehaviour
 
 
 	// effects
-	public void PlayEffect(string fileName, float volume)
+	public void PlayEffect(string fileName, float volume = 1)
 	{
 		// The effect clip is cached by name. StopEffect clears the name, so the next play loads
 		// the clip again.
@@ -635,6 +635,11 @@ public class GlobalObject : MonoBehaviour
         audioEffect.UnPause();
 	}
     #endregion
+
+    public static class FinishType
+    {
+        public const int FadeOutWin = 0;
+    }
 
     public void GameOverWithType(int type)
     {

@@ -1,6 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public static class MessageBoxStyle
+{
+  public const int OK = 0;
+}
+
 public class MessageBox : MonoBehaviour
 {
   public Button	    btnOK;

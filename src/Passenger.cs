@@ -194,7 +194,7 @@ public class Passenger : MonoBehaviour
                 // frame rate.
                 _girl.transform.localPosition += new Vector3(0, 0.0075f * Mathf.Sin(2 * Mathf.PI * timeElapsed / 0.5f), 0);
 
-                float scale = GlobalObject.p2s(_girl.transform.position.z, Camera.main.transform.position.z, 0.5f, 1.25f);
+                float scale = GlobalObject.p2s(_girl.transform.position.z, Camera.main.transform.position.z, 0.5f, 1.25f, _maxDist);
 
                 _girl.transform.localScale = new Vector3(scale, scale, scale);
             }
@@ -258,7 +258,7 @@ public class Passenger : MonoBehaviour
 
             timeElapsed += Time.deltaTime;
 
-            float scale = GlobalObject.p2s(clonePeople.transform.position.z, Camera.main.transform.position.z, 0.35f, 1.75f);
+            float scale = GlobalObject.p2s(clonePeople.transform.position.z, Camera.main.transform.position.z, 0.35f, 1.75f, _maxDist);
 
             clonePeople.transform.localScale = new Vector3(scale, scale, scale);
 
