@@ -144,7 +144,7 @@ public class GlobalObject : MonoBehaviour
 
 		// Loads the background track and starts it at volume 0. The source is already playing, so
 		// a later SetBGMVolume makes it audible without a restart.
-		preLoadBGM("background.mp3");
+		preLoadBGM("background");
 
         if (PlayerPrefs.HasKey("Version"))
         {
@@ -685,8 +685,8 @@ public class GlobalObject : MonoBehaviour
 	//Shake animation
     public void shake(GameObject obj)
     {
-        // isShaking0 stops a second shake from starting while one is running.
-        if (!isShaking0)
+        // isShaking stops a second shake from starting while one is running.
+        if (!isShaking)
         {
             StartCoroutine("coShake", obj);
         }
@@ -699,7 +699,7 @@ public class GlobalObject : MonoBehaviour
     /// </summary>
     IEnumerator coShake(GameObject obj)
     {
-        isShaking0 = true;
+        isShaking = true;
 
         float timeElapsed = 0;
         float duration = 0.1f;
@@ -729,7 +729,7 @@ public class GlobalObject : MonoBehaviour
         }
         // Blur always ends at 0, even if a loop ended early.
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.BlurOptimized>().blurSize = 0;
-        isShaking0 = false;
+        isShaking = false;
     }
 	//Checks if game is complterd completely
     public bool getIsCompleted()
