@@ -727,7 +727,8 @@ public class GlobalObject : MonoBehaviour
             timeElapsed += Time.deltaTime;
             yield return false;
         }
-        // Blur always ends at 0, even if a loop ended early.
+        // Scale and blur always end at 1 and 0, even if a loop ended early.
+        if (obj) obj.transform.localScale = Vector3.one;
         Camera.main.GetComponent<UnityStandardAssets.ImageEffects.BlurOptimized>().blurSize = 0;
         isShaking = false;
     }
