@@ -296,7 +296,7 @@ public class ComputeScore : MonoBehaviour {
 			// The time bonus is 5 points per second under 1.25 times the game duration, floored at
 			// 0. A 600 s game finished in 400 s gives (750 - 400) * 5 = 1750.
 			targetTotalScore = orignTotalScore+ (int)((1.25f*GlobalObject.Instance.totalGameDuration-time)*5.0f);
-			targetTotalScore = targetTotalScore>0?targetTotalScore:0;
+			targetTotalScore = (targetTotalScore>0?targetTotalScore:0)+500;
 			yield return new WaitForSeconds(1.0f);
 
 			float timeElapsed = 0;
@@ -305,8 +305,7 @@ public class ComputeScore : MonoBehaviour {
 			while(timeElapsed < duration) 
 			{
 				float p = timeElapsed / duration;
-				targetTotalScore = (int)((1-p)*orignTotalScore + p*targetTotalScore)+500;
-				GlobalObject.Instance.totalScore = targetTotalScore;
+				GlobalObject.Instance.totalScore = (int)((1-p)*orignTotalScore + p*targetTotalScore);
 				TimeLeft.text = LanguageManager.Instance.GetTextValue("Time") + " : " + GlobalObject.stringFromSeconds((1-p)*time);
 				timeElapsed+= Time.deltaTime;
 				yield return false;
@@ -391,6 +390,7 @@ public class ComputeScore : MonoBehaviour {
 				btnWechat.gameObject.SetActive(true);
 			}else if(platform == 2)
 			{			
+				UMSocial.DirectShare(Platform.TWITTER,shareText,GetDefaultFilePath()+STATISTIC_SCREENSHOT,LanguageManager.Instance.GetTextValue("GameOver.Title"), downloadAddress, sharecallback);
 				btnTwitter.gameObject.SetActive(true);
 				btnFacebook.gameObject.SetActive(true);
 			}else if(platform == 3)

@@ -2,7 +2,7 @@
 // callback with a failure code: no share service is reachable here.
 using System.Collections.Generic;
 
-public enum Platform { WEIXIN_CIRCLE, SINA, FACEBOOK }
+public enum Platform { WEIXIN_CIRCLE, SINA, FACEBOOK, TWITTER }
 
 public static class UMSocial
 {
