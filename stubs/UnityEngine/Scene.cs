@@ -189,6 +189,8 @@ namespace UnityEngine
             Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
             float tmin = 0, tmax = float.MaxValue;
             distance = 0;
+            Vector3 l = transform.lossyScale;
+            if (l.x == 0 || l.y == 0 || l.z == 0) return false; // a box scaled to nothing is never hit
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { size.x / 2, size.y / 2, size.z / 2 };
             for (int i = 0; i < 3; i++)
             {
