@@ -110,6 +110,8 @@ namespace UnityEngine
         }
         internal bool OverlapPoint(Vector2 world)
         {
+            Vector3 s = transform.lossyScale;
+            if (s.x == 0 || s.y == 0) return false; // a collider scaled to nothing is never hit
             Vector3 l = transform.InverseTransformPoint(new Vector3(world.x, world.y, transform.position.z));
             return ContainsLocal(new Vector2(l.x, l.y) - offset);
         }
