@@ -87,7 +87,6 @@ public static class Example
     public static Camera MainCamera()
     {
         var cam = new GameObject("Main Camera", typeof(Camera), typeof(BlurOptimized));
-        cam.tag = "MainCamera";
         cam.transform.position = new Vector3(0, 0, -10);
         new GameObject("EventSystem", typeof(EventSystem));
         return cam.GetComponent<Camera>();

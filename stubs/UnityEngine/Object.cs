@@ -25,7 +25,6 @@ namespace UnityEngine
         public override bool Equals(object o) { return o is Object other ? this == other : (o == null && destroyed); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
-        public int GetInstanceID() { return base.GetHashCode(); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0); }
         public static void Destroy(Object obj, float t)
@@ -61,18 +60,10 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return World.Clone(original, null, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Clone(original, position, rotation, null); }
-        public static Object Instantiate(Object original, Transform parent) { return World.Clone(original, null, null, parent); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)World.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)World.Clone(original, position, rotation, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)World.Clone(original, null, null, parent); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
     public class GameObject : Object
     {
@@ -80,8 +71,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool keptOnLoad;
         internal bool isAsset;
-        public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -103,7 +92,6 @@ namespace UnityEngine
         {
             get { return activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
-        public UnityEngine.SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
 
         public void SetActive(bool value)
         {
@@ -144,12 +132,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
-        public static GameObject Find(string name)
-        {
-            return World.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
 
         public void SendMessage(string methodName) { World.Send(this, methodName, null, false); }
         public void SendMessage(string methodName, object value) { World.Send(this, methodName, value, true); }
@@ -159,15 +141,12 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
     }
@@ -186,7 +165,6 @@ namespace UnityEngine
                     World.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -200,13 +178,6 @@ namespace UnityEngine
             object[] args = m.GetParameters().Length == 1 ? new[] { value } : new object[0];
             return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-        public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, routine); }
-        public void StopCoroutine(string methodName) { World.StopCoroutines(this, methodName); }
-        public void StopAllCoroutines() { World.StopCoroutines(this, null); }
-        public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time); }
-        public void CancelInvoke() { World.invokes.RemoveAll(i => i.target == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object { }
@@ -217,7 +188,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal IEnumerator root;
-        internal string methodName;
         internal object waiting;
         internal float waitLeft;
         internal int lastFrame;
@@ -233,5 +203,4 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; internal set; }
         public static float timeScale = 1;
     }
@@ -23,9 +22,6 @@ namespace UnityEngine
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
-        public Vector2 deltaPosition;
-        public int tapCount;
     }
 
     public static class Input
@@ -34,7 +30,7 @@ namespace UnityEngine
         static Vector3 lastPosition;
         internal static void Tap(Vector2 p)
         {
-            tap = new Touch { position = p, phase = TouchPhase.Began, tapCount = 1 };
+            tap = new Touch { position = p, phase = TouchPhase.Began };
             lastPosition = p;
         }
         internal static void EndFrame() { tap = null; }
@@ -47,19 +43,14 @@ namespace UnityEngine
             return tap.Value;
         }
         public static bool GetMouseButtonDown(int button) { return button == 0 && tap.HasValue; }
-        public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
-        public static bool GetMouseButtonUp(int button) { return false; }
         public static Vector3 mousePosition { get { return lastPosition; } }
-        public static bool GetKeyDown(KeyCode key) { return false; }
     }
-    public enum KeyCode { None, Escape }
 
     public static class Screen
     {
         public static int width = 1136;
         public static int height = 640;
         public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
-        public static bool fullScreen = true;
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
@@ -73,8 +64,6 @@ namespace UnityEngine
         public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
         public static bool isQuitting { get; internal set; }
         public static List<string> openedUrls = new List<string>();
-        public static int targetFrameRate = -1;
-        public static bool isMobilePlatform { get { return true; } }
         internal static string dataPath;
 
         public static string persistentDataPath
@@ -133,36 +122,23 @@ namespace UnityEngine
         static void Set(string key, string v) { Values[key] = v; Save(); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-        }
     }
 
     public static class Debug
     {
         public static List<string> log = new List<string>();
         public static void Log(object message) { log.Add(message?.ToString() ?? "Null"); Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Log(message); }
     }
 
     public static class Resources
     {
         public static Object Load(string path) { return World.resources.TryGetValue(path, out Object o) ? o : null; }
-        public static Object Load(string path, Type type) { Object o = Load(path); return type.IsInstanceOfType(o) ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class ScreenCapture
@@ -178,9 +154,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone;
-        public bool allowSceneActivation = true;
-        public float progress;
     }
 }
 
@@ -189,8 +162,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager

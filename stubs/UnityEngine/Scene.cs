@@ -10,10 +10,8 @@ namespace UnityEngine
     {
         public bool orthographic = true;
         public float orthographicSize = 5;
-        public float fieldOfView = 60;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000;
-        public Color backgroundColor;
         public static Camera main
         {
             get { return World.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
@@ -37,20 +35,10 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object { public int width, height; }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Vector2 mainTextureScale = Vector2.one;
-        public void SetTextureOffset(string name, Vector2 offset) { mainTextureOffset = offset; }
-        public Vector2 GetTextureOffset(string name) { return mainTextureOffset; }
-        public void SetColor(string name, Color c) { color = c; }
     }
 
     // A blank placeholder of the size the host gives, in world units.
@@ -66,9 +54,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial { get { return material; } set { material = value; } }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
     public class MeshRenderer : Renderer { }
@@ -76,7 +62,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
         public override Bounds bounds
         {
             get
@@ -91,23 +76,12 @@ namespace UnityEngine
     {
         public string text = "";
         public Color color = Color.white;
-        public int fontSize;
     }
 
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset;
-        public bool isTrigger;
         internal abstract bool ContainsLocal(Vector2 p);
-        internal abstract Vector2 LocalExtent();
-        public Bounds bounds
-        {
-            get
-            {
-                Vector2 e = LocalExtent(); Vector3 s = transform.lossyScale;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(e.x * s.x), Math.Abs(e.y * s.y), 0));
-            }
-        }
         internal bool OverlapPoint(Vector2 world)
         {
             Vector3 s = transform.lossyScale;
@@ -120,22 +94,18 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         internal override bool ContainsLocal(Vector2 p) { return Math.Abs(p.x) <= size.x / 2 && Math.Abs(p.y) <= size.y / 2; }
-        internal override Vector2 LocalExtent() { return size; }
-    }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override bool ContainsLocal(Vector2 p) { return p.sqrMagnitude <= radius * radius; }
-        internal override Vector2 LocalExtent() { return new Vector2(radius * 2, radius * 2); }
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), 0));
+            }
+        }
     }
     public class PolygonCollider2D : Collider2D
     {
         public Vector2[] points = new Vector2[0];
-        internal override Vector2 LocalExtent()
-        {
-            if (points.Length == 0) return Vector2.zero;
-            return new Vector2(points.Max(p => p.x) - points.Min(p => p.x), points.Max(p => p.y) - points.Min(p => p.y)) * 1f;
-        }
         internal override bool ContainsLocal(Vector2 p)
         {
             bool inside = false;
@@ -172,7 +142,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         internal virtual bool Intersect(Ray ray, out float distance) { distance = 0; return false; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
@@ -206,7 +175,6 @@ namespace UnityEngine
             return true;
         }
     }
-    public class MeshCollider : BoxCollider { }
 
     public struct RaycastHit
     {
@@ -233,22 +201,11 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1;
-        public bool isKinematic;
-        public bool useGravity = true;
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (mode == ForceMode.Impulse) velocity += force / mass;
-            else if (mode == ForceMode.VelocityChange) velocity += force;
-            else if (mode == ForceMode.Acceleration) velocity += force * Time.deltaTime;
-            else velocity += force / mass * Time.deltaTime;
-        }
+        public void AddForce(Vector3 force) { velocity += force / mass * Time.deltaTime; }
     }
     public class Collision
     {
@@ -260,7 +217,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal string stateName;
-        public float normalizedTime;
         public bool IsName(string name) { return stateName == name || (stateName != null && stateName.EndsWith("." + name)); }
     }
 
@@ -274,13 +230,7 @@ namespace UnityEngine
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void ResetTrigger(string name) { parameters.Remove(name); }
         public void Play(string stateName) { currentState = stateName; }
-        public void Play(string stateName, int layer) { Play(stateName); }
-        public void Play(string stateName, int layer, float normalizedTime) { Play(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { stateName = currentState }; }
     }
 
@@ -293,7 +243,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public float length = 1;
     }
 
     // Clip, volume, loop, time and isPlaying follow the calls; no sound is made.
@@ -302,9 +251,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool mute;
         public float time;
-        public bool playOnAwake = true;
         bool playing, paused;
         public bool isPlaying { get { return playing && !paused && clip != null; } }
         public void Play() { playing = true; paused = false; }
@@ -312,6 +259,5 @@ namespace UnityEngine
         public void Stop() { playing = false; paused = false; time = 0; }
         public void Pause() { paused = true; }
         public void UnPause() { paused = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 }

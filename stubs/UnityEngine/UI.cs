@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     public abstract class UnityEventBase
     {
@@ -34,8 +33,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { InvokePersistent(null, false); foreach (UnityAction a in listeners.ToList()) a(); }
         internal override UnityEventBase Clone(Func<object, object> map)
         {
@@ -48,8 +45,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke(T0 arg) { InvokePersistent(arg, true); foreach (var a in listeners.ToList()) a(arg); }
         internal override UnityEventBase Clone(Func<object, object> map)
         {
@@ -76,12 +71,9 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
     public class Selectable : Behaviour
     {
-        public bool interactable = true;
-        public Graphic targetGraphic;
         public Image image { get { return GetComponent<Image>(); } }
     }
     public class Button : Selectable
@@ -90,7 +82,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
     public class Canvas : Behaviour { }
-    public class CanvasScaler : Behaviour { }
 }
 
 namespace UnityEngine.EventSystems

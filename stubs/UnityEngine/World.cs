@@ -15,7 +15,6 @@ namespace UnityEngine
         internal static HashSet<Component> started = new HashSet<Component>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<(Object obj, float left)> pendingDestroy = new List<(Object, float)>();
-        internal static List<(MonoBehaviour target, string method, float left)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static Dictionary<string, Object> resources = new Dictionary<string, Object>();
         internal static bool buildingAsset;
         internal static string pendingScene;
@@ -25,7 +24,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             objects.Clear(); awake.Clear(); started.Clear(); coroutines.Clear();
-            pendingDestroy.Clear(); invokes.Clear(); resources.Clear();
+            pendingDestroy.Clear(); resources.Clear();
             pendingScene = null; activeScene = ""; frame = 0; buildingAsset = false;
         }
 
@@ -104,13 +103,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, object which)
-        {
-            foreach (Coroutine co in coroutines)
-                if (co.owner == owner && (which == null || co.root == which || (which is string s && co.root.GetType().Name.Contains("<" + s + ">"))))
-                    co.stopped = true;
-        }
-
         // Runs the coroutine until its next yield.
         static void Step(Coroutine co)
         {
@@ -138,11 +130,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void Invoke(MonoBehaviour target, string method, float time)
-        {
-            invokes.Add((target, method, time));
-        }
-
         internal static void Frame(float seconds)
         {
             frame++;
@@ -163,7 +150,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList())
             {
                 Rigidbody rb = go.activeInHierarchy ? go.GetComponent<Rigidbody>() : null;
-                if (rb != null && !rb.isKinematic) go.transform.position += rb.velocity * Time.deltaTime;
+                if (rb != null) go.transform.position += rb.velocity * Time.deltaTime;
             }
 
             foreach (Coroutine co in coroutines.ToList())
@@ -173,18 +160,6 @@ namespace UnityEngine
                 if (Ready(co)) Step(co);
             }
             coroutines.RemoveAll(c => c.stopped || c.done);
-
-            for (int i = 0; i < invokes.Count; i++)
-            {
-                var inv = invokes[i];
-                inv.left -= Time.deltaTime;
-                invokes[i] = inv;
-            }
-            foreach (var inv in invokes.Where(x => x.left <= 0).ToList())
-            {
-                invokes.Remove(inv);
-                if (inv.target) Call(inv.target, inv.method);
-            }
 
             for (int i = 0; i < pendingDestroy.Count; i++)
             {
@@ -281,7 +256,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) ;
             copy.activeSelfValue = source.activeSelfValue;
             map[source] = copy;
             if (source.transform is RectTransform)
