@@ -187,7 +187,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator root;
         internal object waiting;
         internal float waitLeft;
         internal int lastFrame;

@@ -96,7 +96,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine, lastFrame = frame };
+            var co = new Coroutine { owner = owner, lastFrame = frame };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -135,9 +135,6 @@ namespace UnityEngine
             frame++;
             Time.unscaledDeltaTime = seconds;
             Time.deltaTime = seconds * Time.timeScale;
-            Time.time += Time.deltaTime;
-            Time.unscaledTime += seconds;
-            Time.frameCount = frame;
 
             var behaviours = LiveBehaviours();
             foreach (Component c in behaviours)
