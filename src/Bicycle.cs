@@ -82,7 +82,7 @@ public class Bicycle : MonoBehaviour
 			hasTouched = true;
 		}
 		// Taps over UI or during a shake are ignored entirely and are not counted toward speed.
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasTouched)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasTouched)
 		{
 			_tapCount++;
 			_canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);

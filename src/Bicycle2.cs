@@ -78,7 +78,7 @@ public class Bicycle2 : MonoBehaviour
 			pos = Input.mousePosition;
 			hasTouched = true;
 		}
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasTouched)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasTouched)
 		{
 			_canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 			if (_gameover)

@@ -76,7 +76,7 @@ public class Bridge : MonoBehaviour
 			pos = Input.mousePosition;
 			hasTouched = true;
 		}
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasTouched)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasTouched)
 		{
 			_canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 			if (_gameover)

@@ -61,7 +61,7 @@ public class Callendar : MonoBehaviour
 	
 	void Update () 
     {
-        _timeElapsed += Time.deltaTime;
+        if (!_gameover) _timeElapsed += Time.deltaTime;
 
         float totalTime = _timeElapsed;
         float elapsedRatio = _timeElapsed / gameDuration;
@@ -101,7 +101,7 @@ public class Callendar : MonoBehaviour
             }
         }
 
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             if (!GlobalObject.Instance.isShaking)
             {

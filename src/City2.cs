@@ -43,7 +43,7 @@ public class City2 : MonoBehaviour
 
     private void Update()
     {
-        _timeElapsed += Time.deltaTime;
+        if (!_gameover) _timeElapsed += Time.deltaTime;
         float avgClear = _timeElapsed;
         // p is the fraction of gameDuration used. From p >= 1 on, progress and score are pinned to
         // 0 instead of going negative.
@@ -87,7 +87,7 @@ public class City2 : MonoBehaviour
 
         // Taps over UI elements and taps during a shake are ignored entirely, and they do not
         // raise the tap count either.
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && isTap)
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && isTap)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
             // After the round is won, every further tap only shakes the scene.

@@ -68,7 +68,7 @@ public class Clothing : MonoBehaviour {
             }
         }
 
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             if (!GlobalObject.Instance.isShaking)
             {

@@ -399,8 +399,8 @@ public class ComputeScore : MonoBehaviour {
 				btnTwitter.gameObject.SetActive(true);
 				btnFacebook.gameObject.SetActive(true);
 			}
-			// Game Center is shown again only on iPhone, as in Start.
-			if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			// Game Center is shown again where Start shows it.
+			if (Application.platform == RuntimePlatform.IPhonePlayer || !GlobalObject.Instance.isChineseMainLandAndroid()) {
 				btnGameCenter.gameObject.SetActive (true);
 			}
 				

@@ -36,7 +36,7 @@ public class Drag1 : MonoBehaviour
     // Update is called once per frame
     private void Update()
     {
-        _timeElapsed += Time.deltaTime;
+        if (!_gameover) _timeElapsed += Time.deltaTime;
         float avgClear = _timeElapsed;
         // Example: 4 s of 10 gives progress 0.6 and score 6. Past 10 s both are held at 0.
         float p = avgClear / gameDuration;
@@ -76,7 +76,7 @@ public class Drag1 : MonoBehaviour
         }
 
         // Taps on UI or while shaking are ignored and leave the tap count unchanged.
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && isTap)
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && isTap)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 

@@ -63,7 +63,7 @@ public class DrawRain : MonoBehaviour
         }
 
         // This scene has no target, so every counted tap shakes it.
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && isTap)
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && isTap)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
             GlobalObject.Instance.shake(gameObject);

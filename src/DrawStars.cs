@@ -61,7 +61,7 @@ public class DrawStars : MonoBehaviour
         }
 
         // Every accepted tap counts as a miss in this scene.
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && isTap)
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && isTap)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
             GlobalObject.Instance.shake(gameObject);

@@ -50,7 +50,7 @@ public class DrawWash : MonoBehaviour {
         }
 
         // Taps over UI elements are ignored here so buttons don't also count as a miss.
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject())
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
         {
             // Taps during a shake are dropped entirely, neither counted nor shaking again.
             if (!GlobalObject.Instance.isShaking)

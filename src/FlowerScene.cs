@@ -74,7 +74,7 @@ public class FlowerScene : MonoBehaviour {
         }
 
         // 沒按到UI
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && getPoint) {
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && getPoint) {
             // 更新點擊數
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 
@@ -120,10 +120,11 @@ public class FlowerScene : MonoBehaviour {
                     var bloomCount = Random.Range(0, _RoseList.Count - _bloomCount);
                     for(int bloomId = 1; bloomId <= bloomCount; ++bloomId)
                     {
-                        // The index wraps at bloomCount + 1, not at the list size, so it may pick
-                        // roses that are already open. Those are counted again, which is why the
-                        // end check uses >= rather than ==.
-                        int currentIndex = (index + bloomId) % (bloomCount + 1);
+                        // The next closed rose after the tapped one, wrapping at the list size, so
+                        // an open rose is never counted again.
+                        int currentIndex = index;
+                        do currentIndex = (currentIndex + 1) % _RoseList.Count;
+                        while (!_RoseList[currentIndex].GetComponent<PolygonCollider2D>().enabled);
 
                         GameObject currentRose = _RoseList[currentIndex];
                         currentRose.GetComponent<Animator>().SetBool("Bloom", true);

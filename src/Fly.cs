@@ -70,7 +70,7 @@ public class Fly : MonoBehaviour
 
     void Update()
     {
-        this._timeElapsed += Time.deltaTime;
+        if (!this._gameover) this._timeElapsed += Time.deltaTime;
         float ts = this._timeElapsed;
         // The ratio reaches 1 when the time is up; beyond that the progress bar and score are held
         // at zero instead of going negative.
@@ -95,9 +95,9 @@ public class Fly : MonoBehaviour
         Vector3 tapPos = Vector3.zero;
         bool hasTapped = false;
 
-        // Android and WebGL read only the first touch on the frame it begins; every other platform
-        // uses the left mouse button.
-        if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WebGLPlayer)
+        // Android reads only the first touch on the frame it begins; every other platform uses the
+        // left mouse button.
+        if (Application.platform == RuntimePlatform.Android)
         {
             if (Input.touchCount > 0)
                 if (Input.GetTouch(0).phase == TouchPhase.Began)
@@ -121,7 +121,7 @@ public class Fly : MonoBehaviour
         this._bird.transform.localScale = new Vector3(birdscale, birdscale, birdscale);
         // Taps over UI elements or during a shake are ignored, so they neither count as taps nor
         // cause a shake.
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasTapped)
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasTapped)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
             // After the game is over, any tap only shakes and counts; it no longer steers the
@@ -178,10 +178,10 @@ public class Fly : MonoBehaviour
         {
             Vector3 direction = this._bird.transform.up;
             direction.Normalize();
-			// Each frame pushes the bird forward by a fixed step and raises its depth by 0.125,
-			// capped at 20; the speed therefore depends on frame rate, not time.
-			this._bird.transform.position += direction * 0.045f; 
-			height += 0.125f;
+			// Pushes the bird forward 1.35 units a second and raises its depth 3.75 a second,
+			// capped at 20.
+			this._bird.transform.position += direction * 1.35f * Time.deltaTime; 
+			height += 3.75f * Time.deltaTime;
 			height = height < 20f ? height : 20f;
 			this._bird.transform.position = new Vector3(_bird.transform.position.x, _bird.transform.position.y, height);
             // Leaving the border sprite's bounds wraps the bird to the opposite edge, so it stays
@@ -216,12 +216,12 @@ public class Fly : MonoBehaviour
         this._bird.GetComponent<Animator>().SetBool("Fly", false);
         while (!this._Flying)
         {
-            // While sliding, the bird keeps turning 0.75 degrees per frame and moves along its
+            // While sliding, the bird keeps turning 22.5 degrees a second and moves along its
             // heading, which traces a circle.
-            this._bird.transform.RotateAround(this._bird.transform.position, Vector3.forward, 0.75f);
+            this._bird.transform.RotateAround(this._bird.transform.position, Vector3.forward, 22.5f * Time.deltaTime);
             Vector3 direction = this._bird.transform.up;
             direction.Normalize();
-			this._bird.transform.position += direction * 0.02f;
+			this._bird.transform.position += direction * 0.6f * Time.deltaTime;
 			// Depth is kept from going below 0, because FlyState lowers z during the slide
 			// animation.
 			if (this._bird.transform.position.z < 0) {

@@ -722,7 +722,7 @@ public class GlobalObject : MonoBehaviour
         while (obj && timeElapsed < duration)
         {
             float percentage = (timeElapsed / duration);
-            obj.transform.localScale = Vector3.Lerp(new Vector3(1.01f, 1.01f, 1.01f), Vector3.one, (timeElapsed / duration));
+            obj.transform.localScale = Vector3.Lerp(new Vector3(1.01f, 1.05f, 1.01f), Vector3.one, (timeElapsed / duration));
             Camera.main.GetComponent<UnityStandardAssets.ImageEffects.BlurOptimized>().blurSize = blurSize * (1 - percentage) + originSize * percentage;
             timeElapsed += Time.deltaTime;
             yield return false;

@@ -28,7 +28,7 @@ public class Grasp : MonoBehaviour
 	void Update ()
 	{
 
-		_timeElapsed += Time.deltaTime;
+		if (!_gameover) _timeElapsed += Time.deltaTime;
 		float elapsed = _timeElapsed;
 		float progress = elapsed / gameDuration; 
 
@@ -66,7 +66,7 @@ public class Grasp : MonoBehaviour
 			hasTouch = true;
 		}
 
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking)
 		{
 			if (hasTouch)
 			{

@@ -77,7 +77,7 @@ public class Hands : MonoBehaviour
 			hasTouch = true;
 		}
 		
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking)
 		{
 			if (hasTouch)
 			{

@@ -64,7 +64,7 @@ public class Kitchen : MonoBehaviour
 			hasTouch = true;
 		}
 		
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking)
 		{
 			if (hasTouch)
 			{
@@ -85,6 +85,7 @@ public class Kitchen : MonoBehaviour
 				else if (GlobalObject.Object2DHitByTouch(_btnSwitch, tapPosition))
 				{
 					_btnSwitch.GetComponent<AudioSource>().Play();
+					_btnTeapot.GetComponent<AudioSource>().Stop();
 					gameObject.GetComponent<Animator>().SetBool("TurnOff", true);
 					// The teapot collider is enabled only by the switch tap, so the teapot cannot
 					// be hit first.

@@ -106,7 +106,7 @@ public class Passenger : MonoBehaviour
         }
 
         // Is the touch on a UI element?
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasInput)
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasInput)
         {
             // A tap is counted before the bonus and game-over checks, so taps after the end still
             // raise the tally.

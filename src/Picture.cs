@@ -71,6 +71,9 @@ public class Picture : MonoBehaviour {
 
     // Update is called once per frame
     void Update () {
+        if (GlobalObject.Instance.isPaused) {
+            return;
+        }
         _timeElapsed += Time.deltaTime;
         float ratio = _timeElapsed / gameDuration;
         _canvas.GetComponent<GameButtons>().UpdateRestTime(gameDuration - _timeElapsed);
@@ -108,7 +111,7 @@ public class Picture : MonoBehaviour {
         }
 
         // 沒點到UI, 且沒在震動狀態, 且有滑鼠/觸碰點擊
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && getPoint) {
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && getPoint) {
             // 更新點擊數
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 

@@ -53,7 +53,7 @@ public class RainSnow : MonoBehaviour
             _canvas.GetComponent<GameButtons>().UpdateProgress(0);
         }
         //Snow falls
-        _snow.transform.position -= new Vector3(0, 0.5f, 0);
+        _snow.transform.position -= new Vector3(0, 15f * Time.deltaTime, 0);
 
         //Detect mouse down on screen
         Vector3 mousePosition = Vector3.zero;
@@ -79,7 +79,7 @@ public class RainSnow : MonoBehaviour
         }
 
         // Is the touch on a UI element?
-        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && hasInput)
+        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && hasInput)
         {
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
             if (_gameover)

@@ -75,7 +75,7 @@ public class RainSnow1 : MonoBehaviour
                 check = true;
             }
         }
-        if(EventSystem.current.IsPointerOverGameObject() == false)
+        if(EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (GlobalObject.Instance.isShaking == false)
             {

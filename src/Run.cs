@@ -70,7 +70,7 @@ public class Run : MonoBehaviour {
             }
         }
 
-        if (EventSystem.current.IsPointerOverGameObject() == false)
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (GlobalObject.Instance.isShaking == false)
             {
@@ -92,8 +92,7 @@ public class Run : MonoBehaviour {
                         // 如果碰到了随机的点，就给出一个初始速度v
                         if (_girl.activeSelf == true && GlobalObject.Object3DHitByTouch(_girl, pos) == true)
                         {
-                            Vector3 v = _girl.GetComponent<Rigidbody>().velocity;
-                            _girl.GetComponent<Rigidbody>().velocity = new Vector3(1.25f, 0, 0) - v;
+                            _girl.GetComponent<Rigidbody>().velocity = new Vector3(1.25f, 0, 0);
                         }
                         else
                         {
@@ -107,7 +106,7 @@ public class Run : MonoBehaviour {
 
         if(_keepTime > 0)   // 可以削减一次计算量
         {
-            _keepTime -= 0.025f;
+            _keepTime -= Time.deltaTime;
         }
         else
         {

@@ -37,8 +37,8 @@ public class SceneFadeInOut : MonoBehaviour
 
     void Update()
     {
-		// Update time elapsed since scene begins.
-        _timeElapsed += Time.deltaTime;
+		// Update time elapsed while the scene fades in or out.
+        if (sceneStarting || sceneEnding) _timeElapsed += Time.deltaTime;
 
 		// While scene is starting, begin fade in scene.
         if (sceneStarting && !_hasStarted)

@@ -120,7 +120,7 @@ public class SceneGetUp0 : MonoBehaviour
 		}
 
 		// Taps on UI elements or during a shake are ignored entirely and do not count as taps.
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking)
 		{
 			if (hasTouch)
 			{

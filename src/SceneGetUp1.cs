@@ -84,7 +84,7 @@ public class SceneGetUp1 : MonoBehaviour
 		
 		
 		// Taps over UI or during a shake are neither counted nor judged.
-		if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking)
+		if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking)
 		{
 			if (hasTouch)
 			{

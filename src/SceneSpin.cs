@@ -37,6 +37,7 @@ public class SceneSpin : MonoBehaviour
         {
             _scoreNum = Random.Range(3, 5);
             gameDuration = 30f;         // hard code
+            GlobalObject.Instance.gameDuration = gameDuration;
         }
         else
         {
@@ -92,7 +93,7 @@ public class SceneSpin : MonoBehaviour
             }
         }
 
-        if (EventSystem.current.IsPointerOverGameObject() == false)
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (GlobalObject.Instance.isShaking == false)
             {
@@ -116,6 +117,10 @@ public class SceneSpin : MonoBehaviour
                                 gameObject.GetComponent<SceneFadeInOut>().flashScreen();
                                 // 成功点击光点，则点击次数增加一次
                                 _currentScoreNum++;
+                            }
+                            else
+                            {
+                                GlobalObject.Instance.shake(_world);
                             }
                         }
                         else

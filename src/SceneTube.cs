@@ -137,7 +137,7 @@ public class SceneTube : MonoBehaviour
 
         // Taps over UI or during a shake are neither counted nor handled.
         if (isInput &&
-            !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() &&
+            !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) &&
             !GlobalObject.Instance.isShaking)
         {
             GameButtons gb = _canvas.GetComponent<GameButtons>();

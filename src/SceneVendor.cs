@@ -80,7 +80,7 @@ public class SceneVendor : MonoBehaviour
         }
 
         // Taps over UI or during a shake return before the tap counter, so they are not counted.
-        if ((UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) ||
+        if ((UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) ||
             GlobalObject.Instance.isShaking)
         {
             return;

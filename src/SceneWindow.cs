@@ -85,7 +85,7 @@ public class SceneWindow : MonoBehaviour
 
         if (isInput)
         {
-            if ((UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject()) ||
+            if ((UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1)) ||
                 GlobalObject.Instance.isShaking)
             {
                 return;

@@ -74,7 +74,7 @@ public class Snuggle : MonoBehaviour
             }
         }
 
-        if (EventSystem.current.IsPointerOverGameObject() == false)
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (GlobalObject.Instance.isShaking == false)
             {

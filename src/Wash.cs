@@ -63,7 +63,7 @@ public class Wash : MonoBehaviour {
         }
 
         // 沒按到UI
-        if (!EventSystem.current.IsPointerOverGameObject() && !GlobalObject.Instance.isShaking && getPoint) {
+        if (!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) && !GlobalObject.Instance.isShaking && getPoint) {
             // 更新點擊數
             _canvas.GetComponent<GameButtons>().UpdateTap(++GlobalObject.Instance.tap);
 

@@ -85,6 +85,15 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    // A won level's timer stops: its score holds.
+    protected static void ScoreHolds()
+    {
+        int score = Game.score;
+        Run(0.3f);
+        Assert.NotEqual(0, score);
+        Assert.Equal(score, Game.score);
+    }
+
     // A tap on the object's position as the main camera shows it, then one frame.
     protected static void Tap(GameObject go) { Host.TapWorld(go.transform.position); }
 

@@ -136,6 +136,8 @@ public class GameplayTests : GameTest
         Assert.Equal(Color.black, white.color);
 
         Tap(tear);
+        Host.Frame();
+        Assert.True(white.color.r < 0.5f); // the fade-out starts from black
         Run(1);
         Assert.Equal("Cry2", Host.ActiveScene);
         Assert.True(Game.levelCompletion[id]);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -212,6 +213,7 @@ public class L01To16Tests : GameTest
         GameButtons hud = OpenLevel("SceneDrag1");
         GameObject drag = Thing("Drag", 3, 0, 2, 3);
         OneTarget(hud, Level<Drag1>(hud, "_btnDrag", drag), drag, "Drag");
+        ScoreHolds();
     }
 
     [Fact]
@@ -236,6 +238,7 @@ public class L01To16Tests : GameTest
         hand.GetComponent<PolygonCollider2D>().enabled = true; // the clip opens the hand
         Tap(hand);
         Assert.True(Anim(level).GetBool("Grasp"));
+        ScoreHolds();
     }
 
     [Fact]
@@ -252,7 +255,7 @@ public class L01To16Tests : GameTest
             {
                 Tap(b);
                 if (!Game.isShaking) flown++;
-                Run(1);
+                Run(1.5f);
             }
         Assert.Equal(4, flown);
         Assert.True(Game.levelCompletion[16]);
@@ -271,11 +274,20 @@ public class L01To16Tests : GameTest
         Game.milkState = new List<bool> { false, false, false }; // the milk was taken
         Host.Frame();
         Miss(hud, new Vector3(0, -4, 0));
-        Tap(roses[0]);
-        Assert.True(roses[0].GetComponent<Animator>().GetBool("Bloom"));
-        Run(1.2f);
-        foreach (GameObject r in roses)
-            if (Host.ActiveScene == "Rose" && r.GetComponent<PolygonCollider2D>().enabled) { Tap(r); Run(1.2f); }
+        // Each tap opens one more rose where it can; an open rose is never counted again.
+        List<Animator> blooms = roses.Select(r => r.GetComponent<Animator>()).ToList();
+        FieldInfo rng = typeof(Random).GetField("rng", BindingFlags.NonPublic | BindingFlags.Static);
+        rng.SetValue(null, new OneMore());
+        try
+        {
+            Tap(roses[0]);
+            Assert.True(roses[0].GetComponent<Animator>().GetBool("Bloom"));
+            Run(1.7f);
+            foreach (GameObject r in roses)
+                if (Host.ActiveScene == "Rose" && r.GetComponent<PolygonCollider2D>().enabled) { Tap(r); Run(1.7f); }
+        }
+        finally { rng.SetValue(null, new System.Random()); }
+        Assert.All(blooms, b => Assert.True(b.GetBool("Bloom")));
         Assert.True(Game.levelCompletion[17]);
         Assert.Equal("Milk", Host.ActiveScene);
     }
@@ -314,6 +326,11 @@ public class L01To16Tests : GameTest
     }
 
     static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
+
+    class OneMore : System.Random
+    {
+        public override int Next(int min, int max) { return max - min > 1 ? min + 1 : min; }
+    }
 
     // A tap on nothing: shakes and is counted; then the shake runs out.
     static void Miss(GameButtons hud, Vector3 p)

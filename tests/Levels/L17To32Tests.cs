@@ -101,6 +101,7 @@ public class L17To32Tests : GameTest
         Host.Set(spin, "_sky", new GameObject("Sky"));
         Host.Set(spin, "_sun", sun);
         Host.Frame();
+        Assert.Equal(variant == 0 ? 10 : 30, Game.gameDuration);
         Miss();
         int hits = 0;
         for (; !Ending && hits < 5; hits++)
@@ -150,6 +151,7 @@ public class L17To32Tests : GameTest
         Assert.False(Game.isShaking);
         for (int i = 0; i < goal; i++) Tap(days[i]);
         Assert.True(Anim.GetBool("End"));
+        ScoreHolds();
         cal.SendMessage("CoDelayGotoNextScene");
         Run(1);
         Ends("Crane");
@@ -214,6 +216,7 @@ public class L17To32Tests : GameTest
         Host.Set(run, "_girl", girl);
         Host.Frame();
         Miss();
+        Tap(girl);
         Tap(girl);
         Assert.Equal(1.25f, girl.GetComponent<Rigidbody>().velocity.x);
         Run(1);
@@ -314,6 +317,7 @@ public class L17To32Tests : GameTest
     {
         var city = Open<City2>("City2");
         Host.Set(city, "_prefabBird", Host.Prefab("Bird", () => new GameObject("Bird", typeof(SpriteRenderer), typeof(BoxCollider), typeof(Bird))));
+        city.gameDuration = 100;
         Host.Frame();
         Miss();
         var birds = (List<GameObject>)Host.Get(city, "_birdList");
@@ -326,6 +330,7 @@ public class L17To32Tests : GameTest
             if (!bird.GetComponent<SpriteRenderer>().enabled) hits++;
         }
         Assert.Equal((int)Host.Get(city, "_birdNum"), hits);
+        ScoreHolds();
         Ends("Window");
     }
 

@@ -284,6 +284,11 @@ public class L33To47Tests : GameTest
         var papers = Many("Paper", 4, i => Solid("", -4.5f + 3 * i, 0, 2));
         Set(level, "_paperList", papers, "_picList", Many("imgPic_", 4, i => new GameObject("", typeof(SpriteRenderer))), "_numList", new List<GameObject>());
         Host.Frame();
+        Game.isPaused = true;
+        int score = Game.score;
+        Run(1);
+        Assert.Equal(score, Game.score);
+        Game.isPaused = false;
 
         Miss(0, 3);
         for (int i = 0; i < 4 && Host.ActiveScene == "Picture"; i++)
@@ -313,6 +318,9 @@ public class L33To47Tests : GameTest
         box.size = new Vector3(3, 20, 3);
         Set(level, "_snow", snow, "_girl", girl);
         Host.Frame();
+        float y = snow.transform.position.y;
+        Host.Frame(1 / 60f);
+        Assert.Equal(y - 0.25f, snow.transform.position.y, 3);
 
         if (steer) Tap(snow); else Miss(0, 25);
         Assert.Equal("1", hud.textTap.text);
@@ -382,6 +390,7 @@ public class L33To47Tests : GameTest
         var border = new GameObject("Border").AddComponent<SpriteRenderer>();
         border.sprite = new Sprite("Border", new Vector2(40, 40));
         Set(fly, "_bird", bird, "_cloud", cloud, "_clouds", clouds, "_sun", sun, "_spriteBorder", border);
+        fly.gameDuration = 1000;
         Host.Frame();
         Assert.Equal(10, bird.transform.position.magnitude, 3);
 
@@ -392,6 +401,7 @@ public class L33To47Tests : GameTest
             toSun.z = 0;
             if (!(bool)Host.Get(fly, "_Flying") && Vector3.Dot(bird.transform.up, toSun.normalized) > 0.998f) Tap(bird); else Host.Frame();
         }
+        ScoreHolds();
         Run(4);
         Assert.Equal("Text", Host.ActiveScene);
     }
